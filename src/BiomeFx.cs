@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class BiomeFx : MonoBehaviour {
+
+    public Color sandColor;
+    public Color skidColor;
+
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class PlayServices : MonoBehaviour {
+
+	public static PlayServices serv;
+
+	void Awake () {
+		serv = this;
+	}
+
+	public void OpenLeaderBoard () {
+		Social.ShowLeaderboardUI ();
+	}
+}

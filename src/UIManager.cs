@@ -117,6 +117,7 @@ public class UIManager : MonoBehaviour {
 	public void RunPowerWheel(int powNum){
 
 		anim.SetTrigger ("PowIn");
+		powerReady = true;
 
 		switch (powNum) {
 		case 1:

@@ -20,7 +20,6 @@ namespace UnityEngine {
 		public static bool operator != (Object a, Object b) => !(a == b);
 		public override bool Equals (object o) => o is Object b && this == b;
 		public override int GetHashCode () => base.GetHashCode ();
-		public static implicit operator bool (Object o) => o != null;
 
 		public static T Instantiate<T> (T original) where T : Object => (T) Host.Clone (original);
 		public static Object Instantiate (Object original) => Host.Clone (original);

@@ -12,7 +12,7 @@ namespace UnityEngine {
 	[Flags]
 	public enum RigidbodyConstraints {
 		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-		FreezeRotation = 112, FreezeAll = 126
+		FreezeRotation = 112
 	}
 
 	public class Collider : Component {

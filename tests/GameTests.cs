@@ -8,8 +8,6 @@ using UnityEngine.UI;
 using Xunit;
 
 public class GameTests : Play {
-	new void Menu (params (string, int)[] p) { Boot (p); var e = System.Environment.GetEnvironmentVariable ("SEED"); if (e != null) Random.InitState (int.Parse (e)); Do ("wait 4"); }
-	new void Game (params (string, int)[] p) { Menu (p); Do ("button Play", "wait 1"); }
 	static GameObject Car => GameObject.FindGameObjectWithTag ("Player");
 	static CarController Ctl => Car.GetComponent<CarController> ();
 	static Vector3 At => Car.transform.position;

@@ -80,24 +80,23 @@ namespace UnityEngine {
 
 		static List<Box> Boxes () {
 			var boxes = new List<Box> ();
-			foreach (GameObject g in Host.objects)
-				foreach (BoxCollider c in g.components.OfType<BoxCollider> ())
-					if (c.enabled && g.activeInHierarchy) {
-						Vector3 s = c.transform.lossyScale, half = Vector3.Scale (c.size, s) / 2;
-						half = new Vector3 (Math.Abs (half.x), Math.Abs (half.y), Math.Abs (half.z));
-						Vector3 mid = c.transform.position + Vector3.Scale (c.center, s);
-						Transform t = c.transform;
-						while (t != null && t.GetComponent<Rigidbody> () == null)
-							t = t.parent;
-						boxes.Add (new Box { c = c, rb = t?.GetComponent<Rigidbody> (), min = mid - half, max = mid + half });
-					}
+			foreach (BoxCollider c in Host.Active<BoxCollider> ())
+				if (c.enabled) {
+					Vector3 s = c.transform.lossyScale, half = Vector3.Scale (c.size, s) / 2;
+					half = new Vector3 (Math.Abs (half.x), Math.Abs (half.y), Math.Abs (half.z));
+					Vector3 mid = c.transform.position + Vector3.Scale (c.center, s);
+					Rigidbody rb = null;
+					for (Transform t = c.transform; t != null && rb == null; t = t.parent)
+						rb = t.GetComponent<Rigidbody> ();
+					boxes.Add (new Box { c = c, rb = rb, min = mid - half, max = mid + half });
+				}
 			return boxes;
 		}
 
 		// After FixedUpdate: moves the rigidbodies, then sends the messages of the boxes that start
 		// to overlap, go on overlapping and stop.
 		internal static void Step (float dt) {
-			foreach (Rigidbody rb in Host.objects.Where (o => o.activeInHierarchy).SelectMany (o => o.components).OfType<Rigidbody> ().ToList ()) {
+			foreach (Rigidbody rb in Host.Active<Rigidbody> ()) {
 				if (rb.isKinematic)
 					continue;
 				foreach (ConstantForce f in rb.gameObject.components.OfType<ConstantForce> ())

@@ -13,8 +13,6 @@ public class GameTests : Play {
 	static Vector3 At => Car.transform.position;
 	static MyPoolNew Pool => MyPoolNew.poolNew;
 	static int Num (string name) => int.Parse (Text (name).Split (' ')[0]);
-	static bool On (string name) => Find (name).activeInHierarchy;
-	static int Pref (string key) => PlayerPrefs.GetInt (key);
 	static List<GameObject> Live (string tag) => Host.Objects.Where (o => o.tag == tag && o.activeInHierarchy).ToList ();
 	static float Crazy => Find ("Crazy").GetComponent<Slider> ().value;
 	static string ActiveCam => Host.Objects.Single (o => o.name.StartsWith ("Cam") && o.name.Length == 4 && o.activeSelf).name;

@@ -15,8 +15,6 @@ using Xunit;
 public class MenuTests : Play {
 	static readonly int Today = DateTime.Now.Day;
 
-	static int Pref (string key) => PlayerPrefs.GetInt (key);
-	static bool On (string name) => Find (name).activeInHierarchy;
 	static int Coins => Bank.myBank.myMoney;
 	static int Tickets => Bank.myBank.myTickets;
 	static string[] Lines (string said, string start) => said.Split ('\n').Select (l => l.Trim ()).Where (l => l.StartsWith (start)).ToArray ();

@@ -47,4 +47,8 @@ public abstract class Play {
 	protected static GameObject Find (string name) => Host.Objects.First (o => o.name == name);
 
 	protected static string Text (string name) => Find (name).GetComponent<UnityEngine.UI.Text> ().text;
+
+	protected static bool On (string name) => Find (name).activeInHierarchy;
+
+	protected static int Pref (string key) => PlayerPrefs.GetInt (key);
 }

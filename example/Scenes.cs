@@ -173,6 +173,8 @@ public static class Scenes
 	static void Menu()
 	{
 		Buttons.Clear();
+		// the UI is made first, so that MenuUIManager starts before MenuManager calls it
+		var ui = O("UI", null, default(Vector3), "UI");
 		var cam = O("Main Camera", null, V(0, 0, -10), "MainCamera");
 		var camera = cam.AddComponent<Camera>();
 		camera.orthographic = true;
@@ -186,7 +188,6 @@ public static class Scenes
 		mm.giftTime = 60;
 
 		// the UI
-		var ui = O("UI", null, default(Vector3), "UI");
 		var uiAnim = ui.AddComponent<Animator>();
 		Aud(ui);
 		var mu = ui.AddComponent<MenuUIManager>();

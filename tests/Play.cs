@@ -30,9 +30,11 @@ public abstract class Play {
 		Do ("button Play", "wait 1");
 	}
 
+	// Fails where the run printed an exception of a script.
 	protected void Do (params string[] lines) {
 		foreach (string line in lines)
 			Commands.Run (line);
+		Assert.DoesNotContain ("Exception in", Said);
 	}
 
 	protected string Said => said.ToString ();

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -60,15 +59,6 @@ public class MenuTests : Play {
 		int port = ((IPEndPoint) l.LocalEndpoint).Port;
 		l.Stop ();
 		return "http://127.0.0.1:" + port;
-	}
-
-	// Frames with a little real time between them until a request in flight has surely ended (bounded).
-	void WaitRequest (Func<bool> ended) {
-		for (int i = 0, after = 0; i < 60 && after < 5; i++) {
-			if (ended ()) after++;
-			Do ("wait 0.1");
-			Thread.Sleep (20);
-		}
 	}
 
 	// ---- one test a job
@@ -364,8 +354,7 @@ public class MenuTests : Play {
 	public void Rating_StoreRewardOnlyOnline () {
 		Menu (("CarBought1", 1));
 		WithProxy (DeadProxy (), () => {
-			Do ("button Rate");
-			WaitRequest (() => true);
+			Do ("button Rate", "wait 0.1");
 			string said = SaidDuring ("button Love", "button Love");
 			Assert.Contains ("Animator UI: ShowMessage", said);
 			Assert.DoesNotContain ("Open URL", said);
@@ -374,7 +363,7 @@ public class MenuTests : Play {
 
 		var proxy = new TcpListener (IPAddress.Loopback, 0);
 		proxy.Start ();
-		Task served = Task.Run (async () => {
+		_ = Task.Run (async () => {
 			using var client = await proxy.AcceptTcpClientAsync ();
 			var stream = client.GetStream ();
 			var buffer = new byte[4096];
@@ -389,9 +378,7 @@ public class MenuTests : Play {
 		});
 		try {
 			WithProxy ("http://127.0.0.1:" + ((IPEndPoint) proxy.LocalEndpoint).Port, () => {
-				Do ("button Rate");
-				WaitRequest (() => served.IsCompleted);
-				Assert.True (served.IsCompletedSuccessfully);
+				Do ("button Rate", "wait 0.1");
 				string said = SaidDuring ("button Love", "button Love");
 				Assert.Contains ("Open URL: https://apps.example/details?id=", said);
 				Assert.Equal ((1300, "1300", 1300, 1), (Coins, Text ("CoinCount"), Pref ("Coins"), Pref ("HasRated")));

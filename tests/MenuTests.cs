@@ -363,7 +363,7 @@ public class MenuTests : Play {
 
 		var proxy = new TcpListener (IPAddress.Loopback, 0);
 		proxy.Start ();
-		_ = Task.Run (async () => {
+		Task served = Task.Run (async () => {
 			using var client = await proxy.AcceptTcpClientAsync ();
 			var stream = client.GetStream ();
 			var buffer = new byte[4096];
@@ -379,6 +379,7 @@ public class MenuTests : Play {
 		try {
 			WithProxy ("http://127.0.0.1:" + ((IPEndPoint) proxy.LocalEndpoint).Port, () => {
 				Do ("button Rate", "wait 0.1");
+				Assert.True (served.Wait (10000));
 				string said = SaidDuring ("button Love", "button Love");
 				Assert.Contains ("Open URL: https://apps.example/details?id=", said);
 				Assert.Equal ((1300, "1300", 1300, 1), (Coins, Text ("CoinCount"), Pref ("Coins"), Pref ("HasRated")));

@@ -547,14 +547,14 @@ public static class Scenes
 		Box(O("Tree", l.transform, V(x, 0.5f, z), "Tree"), V(0.6f, 1, 0.6f), true);
 	}
 
-	// big: traffic and a train crossing (the train turned 45 degrees so that its Translate runs along +x)
+	// big: traffic and a train crossing (the train turned to run along +x)
 	static GameObject Rail(Transform pre)
 	{
 		var l = Land("Rail", pre, 40);
 		Traffic(l, 40);
 		Tree(l, 2.2f, 12);
 		var tr = O("Train", l.transform, V(-40, 0.75f, 28));
-		tr.transform.rotation = Quaternion.Euler(0, 45, 0);
+		tr.transform.rotation = Quaternion.Euler(0, 90, 0);
 		var tc = tr.AddComponent<TrainControl>();
 		tc.iniPos = tr.transform.localPosition;
 		tc.aud = Aud(tr, "train", true);

@@ -63,7 +63,7 @@ public class AdvertManager : MonoBehaviour, IRewardedVideoAdListener {
         this.give2xCoins = doubleCoins_;
         this.gift2x = gift2x_;
 
-        Appodeal.show(Appodeal.NON_SKIPPABLE_VIDEO);
+        Appodeal.show(Appodeal.REWARDED_VIDEO);
     }
 
     public void ShowInterstitial() {

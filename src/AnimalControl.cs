@@ -61,6 +61,7 @@ public class AnimalControl : MonoBehaviour {
             if(Random.Range(0,100) < 20)
                 au.Play();
         }
+        CancelInvoke();
         Invoke("Walk", stepDelay);
         InvokeRepeating("CheckDist", 5, 1);
     }

@@ -456,7 +456,7 @@ public class CarController : MonoBehaviour {
 
 		Quaternion c = Quaternion.Euler(rX, rY, rZ);
 		if(IsJumping)
-			c.z=0;
+			c = Quaternion.Euler(rX, rY, 0);
 		body.transform.rotation = Quaternion.Lerp(body.transform.rotation, c, Time.deltaTime*5);
 
 		if(CollidingWithWall)
@@ -519,9 +519,9 @@ public class CarController : MonoBehaviour {
 		}
 
 		wheelAngle += (Time.deltaTime * fwd * 30);
+		wAng=Mathf.Lerp(wAng,wheelAngle,Time.deltaTime*3);
 		foreach(Transform t in allWheels)
 		{
-			wAng=Mathf.Lerp(wAng,wheelAngle,Time.deltaTime*3);
 			t.localRotation=Quaternion.Euler(wAng,0,0);
 		}
 		if(fan!=null){

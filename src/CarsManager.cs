@@ -85,7 +85,8 @@ public class CarsManager : MonoBehaviour {
 
 		if (currentCar == allCars.Length - 1) {
 			nextBut.SetActive (false);
-		} else if(!prevBut.activeInHierarchy){
+		}
+		if(!prevBut.activeInHierarchy){
 			prevBut.SetActive (true);
 		}
 
@@ -101,7 +102,8 @@ public class CarsManager : MonoBehaviour {
 
 		if (currentCar == 0) {
 			prevBut.SetActive (false);
-		} else if(!nextBut.activeInHierarchy){
+		}
+		if(!nextBut.activeInHierarchy){
 			nextBut.SetActive (true);
 		}
 

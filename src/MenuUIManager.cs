@@ -416,6 +416,7 @@ public class MenuUIManager : MonoBehaviour {
         }
         
         UpdateTicketText();
+        ProgressManager.progress.SaveCoins();
     }
 
     public void GetFreeGift() {

@@ -41,7 +41,9 @@ public class MyPoolNew : MonoBehaviour
     {
         for (int i = 0; i < 2; i++)
         {
-            GameObject switcher = cars[Random.Range(2, cars.Count)];
+            int r = Random.Range(2, cars.Count);
+            GameObject switcher = cars[r];
+            cars[r] = cars[i];
             cars[i] = switcher;
         }
     }
@@ -144,7 +146,7 @@ public class MyPoolNew : MonoBehaviour
         {
             GameObject obj =
                 (GameObject)Instantiate(Lands_Big[i]);
-            pooled_Lands_Big.Insert(j, obj);
+            pooled_Lands_Big.Add(obj);
             return obj;
         }
 
@@ -168,7 +170,7 @@ public class MyPoolNew : MonoBehaviour
         {
             GameObject obj =
                 (GameObject)Instantiate(Lands_Mid[i]);
-            pooled_Lands_Mid.Insert(j, obj);
+            pooled_Lands_Mid.Add(obj);
             return obj;
         }
 
@@ -192,7 +194,7 @@ public class MyPoolNew : MonoBehaviour
         {
             GameObject obj =
                 (GameObject)Instantiate(Lands_Small[i]);
-            pooled_Lands_Small.Insert(j, obj);
+            pooled_Lands_Small.Add(obj);
             return obj;
         }
 

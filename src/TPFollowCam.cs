@@ -46,6 +46,6 @@ public class TPFollowCam : MonoBehaviour
         {
             tarZ = minZoom;
         }
-        cam.fieldOfView = Mathf.Lerp(cam.fieldOfView, tarZ, Time.deltaTime * 0.5f);
+        cam.orthographicSize = Mathf.Lerp(cam.orthographicSize, tarZ, Time.deltaTime * 0.5f);
     }
 }

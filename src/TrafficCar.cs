@@ -17,7 +17,7 @@ public class TrafficCar : MonoBehaviour {
             IsAlive = true;
             rig.useGravity = false;
             rig.constraints = RigidbodyConstraints.FreezePositionY;
-            rig.constraints = RigidbodyConstraints.FreezeRotation;
+            rig.constraints |= RigidbodyConstraints.FreezeRotation;
             rig.drag = drag;
             rig.angularDrag = angDrag;
         }
@@ -67,7 +67,7 @@ public class TrafficCar : MonoBehaviour {
 
     void MoveForward()
     {
-        transform.Translate(transform.forward * speed * Time.deltaTime * 0.2f);
+        transform.Translate(Vector3.forward * speed * Time.deltaTime * 0.2f);
     }
 
     void WheelRot()

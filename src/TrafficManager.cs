@@ -19,7 +19,8 @@ public class TrafficManager : MonoBehaviour
         if (activated)
         {
             SpawnObstacle();
-            ActivateSpawning();
+            if (HasTraffic)
+                ActivateSpawning();
 
             SetOrGetPhyzixPos(true);
             BreakupPhyzix();

@@ -82,7 +82,7 @@ public class TrainControl : MonoBehaviour
 
     void RunTrain()
     {
-        transform.Translate(transform.forward * speed * Time.deltaTime);
+        transform.Translate(Vector3.forward * speed * Time.deltaTime);
     }
 
 }

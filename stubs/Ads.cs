@@ -1,6 +1,7 @@
 // Stand-in for the Appodeal ad network: a plain stand-in, not the real thing.
-// No ad is fetched or shown; each call prints a line saying what it would show or hide,
-// and a video (rewarded or non-skippable) plays at once: shown, finished, closed.
+// No ad is fetched or shown; each call prints a line saying what it would show or hide. Only the
+// types given to initialize show (a bottom banner as a banner); a rewarded video plays at once:
+// shown, finished, closed.
 using System.Collections.Generic;
 using AppodealAds.Unity.Common;
 
@@ -27,6 +28,7 @@ namespace AppodealAds.Unity.Api
 		public const int NON_SKIPPABLE_VIDEO = 16;
 
 		static IRewardedVideoAdListener videoListener;
+		static int initialized;
 
 		static string Names (int adTypes)
 		{
@@ -41,6 +43,7 @@ namespace AppodealAds.Unity.Api
 
 		public static void initialize (string appKey, int adTypes)
 		{
+			initialized = adTypes;
 			UnityEngine.Host.Print ("Ad: initialized for " + Names (adTypes));
 		}
 
@@ -56,8 +59,12 @@ namespace AppodealAds.Unity.Api
 
 		public static void show (int adType)
 		{
+			if ((initialized & (adType == BANNER_BOTTOM ? BANNER : adType)) == 0) {
+				UnityEngine.Host.Print ("Ad: " + Names (adType) + " not initialized");
+				return;
+			}
 			UnityEngine.Host.Print ("Ad: " + Names (adType) + " shown");
-			if ((adType & (REWARDED_VIDEO | NON_SKIPPABLE_VIDEO)) != 0 && videoListener != null) {
+			if ((adType & REWARDED_VIDEO) != 0 && videoListener != null) {
 				videoListener.onRewardedVideoShown ();
 				videoListener.onRewardedVideoFinished (1, "reward");
 				videoListener.onRewardedVideoClosed ();

@@ -146,6 +146,20 @@ public class GameTests : Play {
 		Assert.Contains ("Sound: explosion", crash);
 		Assert.Contains ("Animator UI: GameOver", crash);
 		Assert.False (Ctl.IsAlive);
+		var turned = Traffic (-1.3f, 30);
+		turned.transform.rotation = Quaternion.Euler (0, 180, 0);	// facing the car, as an oncoming one
+		float z = turned.transform.position.z;
+		Do ("wait 0.5");
+		Assert.True (turned.transform.position.z < z);			// runs the way it faces
+		// a land with no traffic, recycled by the pool, spawns no cars
+		var tm = Host.Objects.Select (o => o.GetComponent<TrafficManager> ()).First (m => m != null && m.gameObject.activeInHierarchy);
+		tm.HasTraffic = false;
+		foreach (var t in Live ("TrafficCar"))
+			t.SetActive (false);
+		tm.gameObject.SetActive (false);
+		tm.gameObject.SetActive (true);
+		Do ("wait 0.1");
+		Assert.DoesNotContain (Live ("TrafficCar"), t => t.GetComponent<TrafficCar> ()?.trafficMan == tm);
 	}
 
 	[Fact]
@@ -249,8 +263,10 @@ public class GameTests : Play {
 		Assert.Contains ("Animator UI: GameOver", hole);
 		Assert.DoesNotContain ("Sound: explosion", hole);
 		Do ("release W", "button Restart", "wait 0.5", "hold W", "wait 2");
-		Put (Train (), 5, 2.2f, 0.75f);	// wagons from x 5 back to -7.5
+		var engine = Put (Train (), 5, 2.2f, 0.75f).transform;	// wagons from x 5 back to -7.5
+		Vector3 from = engine.position;
 		string train = SaidDuring ("wait 0.5");
+		Assert.True (engine.position.x > from.x + 1 && engine.position.z == from.z);	// runs along its forward, +x
 		Assert.Contains ("Animator UI: GameOver", train);
 		Assert.Contains ("Sound: explosion", train);
 		Assert.Contains (Host.Objects, o => o.GetComponent<Dabba> () != null && o.transform.parent == null);
@@ -262,7 +278,9 @@ public class GameTests : Play {
 		var people = new List<GameObject> ();
 		for (int k = 0; k < 3; k++)
 			people.Add (Take (o => o.tag == "NPC" && !people.Contains (o) && o.GetComponent<AnimalControl> () != null));
-		Assert.Contains ("Animator " + people[0].name + ": Move", SaidDuring ("wait 2"));
+		people[0].name = "Counted";
+		int moves = Lines (SaidDuring ("wait 3"), "Animator Counted: Move").Length;
+		Assert.InRange (moves, 1, 3 / people[0].GetComponent<AnimalControl> ().stepDelay + 1);	// a step each stepDelay
 		Assert.False (On ("Helicopter"));
 		for (int k = 1; k <= 3; k++) {
 			Put (people[k - 1], 0, 1.5f);
@@ -356,7 +374,7 @@ public class GameTests : Play {
 		var train = Train ();
 		train.GetComponent<TrainControl> ().enabled = false;		// a train standing on the crossing
 		Put (train, 7.5f, 12, 0.75f);					// wagons from x 7.5 back to -5
-		var wagon = Host.Objects.First (o => o.GetComponent<Dabba> () != null && o.transform.parent == train.transform && o.transform.position.x == 0);
+		var wagon = Host.Objects.First (o => o.GetComponent<Dabba> () != null && o.transform.parent == train.transform && System.Math.Abs (o.transform.position.x) < 0.01f);
 		string said = SaidDuring ("wait 4");
 		Assert.Equal (2, said.Split ("Sound: bomb").Length - 1);
 		Assert.Contains (Host.Objects, o => o.name == "Missile(Clone)" && o.transform.position.z > At.z + 12);
@@ -454,7 +472,7 @@ public class GameTests : Play {
 		Do ("wait 1");
 		int round = Num ("FinalCoins"), bank = Bank.myBank.myMoney;
 		Assert.True (round >= 12 && On ("Double"));
-		Assert.Contains ("Ad: non-skippable video shown", SaidDuring ("button Double"));
+		Assert.Contains ("Ad: rewarded video shown", SaidDuring ("button Double"));
 		Assert.Equal (2 * round, Num ("FinalCoins"));
 		Assert.Equal (bank + round, Bank.myBank.myMoney);
 		Assert.Equal (bank + round, Pref ("Coins"));

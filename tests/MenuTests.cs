@@ -16,7 +16,6 @@ public class MenuTests : Play {
 
 	static int Coins => Bank.myBank.myMoney;
 	static int Tickets => Bank.myBank.myTickets;
-	static string[] Lines (string said, string start) => said.Split ('\n').Select (l => l.Trim ()).Where (l => l.StartsWith (start)).ToArray ();
 
 	// Today's tasks already drawn: slot i has type i (drive, coins, crashes).
 	static (string, int)[] TodaysTasks (params (string, int)[] more) =>
@@ -184,7 +183,7 @@ public class MenuTests : Play {
 		string said = SaidDuring ("wait 2");
 		Assert.Contains ("Sound: coin rain", said);
 		Assert.Contains ("Animator UI: Gift2xIn", said);
-		Assert.Contains ("Ad: non-skippable video shown", SaidDuring ("button DoubleGift"));
+		Assert.Contains ("Ad: rewarded video shown", SaidDuring ("button DoubleGift"));
 		Assert.Equal ((1250, "1250", 1250), (Coins, Text ("CoinCount"), Pref ("Coins")));
 		Assert.Equal (("Drive More", "01:00 MIN"), (Text ("GiftHeader"), Text ("GiftText")));
 		Do ("click Gift");
@@ -204,7 +203,7 @@ public class MenuTests : Play {
 	[Fact]
 	public void VideoRewards_TicketAndGift_BannerOnTasksHiddenOnLeaving () {
 		Menu ();
-		Assert.Contains ("Ad: non-skippable video shown", SaidDuring ("button FreeTicket"));
+		Assert.Contains ("Ad: rewarded video shown", SaidDuring ("button FreeTicket"));
 		Assert.InRange (Tickets, 11, 12);
 		Assert.Equal (Tickets.ToString (), Text ("TicketCount"));
 		Do ("button FreeGift");

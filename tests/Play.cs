@@ -46,6 +46,8 @@ public abstract class Play {
 		return Said.Substring (mark);
 	}
 
+	protected static string[] Lines (string said, string start) => said.Split ('\n').Select (l => l.Trim ()).Where (l => l.StartsWith (start)).ToArray ();
+
 	protected static GameObject Find (string name) => Host.Objects.First (o => o.name == name);
 
 	protected static string Text (string name) => Find (name).GetComponent<UnityEngine.UI.Text> ().text;

@@ -87,7 +87,7 @@ public class MyObjectPool : MonoBehaviour
         pooledEnemyBullets = new List<GameObject>();
         for (int i = 0; i < pooledEnemyBulletAmount; i++)
         {
-            GameObject obj = (GameObject)Instantiate(enemyBullet);
+            GameObject obj = Instantiate(enemyBullet);
             obj.SetActive(false);
             pooledEnemyBullets.Add(obj);
         }
@@ -95,7 +95,7 @@ public class MyObjectPool : MonoBehaviour
         pooledRunner = new List<GameObject>();
         for (int i = 0; i < pooledRunnerAmount; i++)
         {
-            GameObject obj = (GameObject)Instantiate(runner);
+            GameObject obj = Instantiate(runner);
             obj.SetActive(false);
             pooledRunner.Add(obj);
         }
@@ -103,7 +103,7 @@ public class MyObjectPool : MonoBehaviour
         pooledPopo = new List<GameObject>();
         for (int i = 0; i < pooledPopoAmount; i++)
         {
-            GameObject obj = (GameObject)Instantiate(popo);
+            GameObject obj = Instantiate(popo);
             obj.SetActive(false);
             pooledPopo.Add(obj);
         }
@@ -111,7 +111,7 @@ public class MyObjectPool : MonoBehaviour
         pooledBuilder = new List<GameObject>();
         for (int i = 0; i < pooledBuilderAmount; i++)
         {
-            GameObject obj = (GameObject)Instantiate(builder);
+            GameObject obj = Instantiate(builder);
             obj.SetActive(false);
             pooledBuilder.Add(obj);
         }
@@ -119,7 +119,7 @@ public class MyObjectPool : MonoBehaviour
         pooledSimple = new List<GameObject>();
         for (int i = 0; i < pooledSimpleAmount; i++)
         {
-            GameObject obj = (GameObject)Instantiate(simple);
+            GameObject obj = Instantiate(simple);
             obj.SetActive(false);
             pooledSimple.Add(obj);
         }
@@ -127,7 +127,7 @@ public class MyObjectPool : MonoBehaviour
         pooledPunk = new List<GameObject>();
         for (int i = 0; i < pooledPunkAmount; i++)
         {
-            GameObject obj = (GameObject)Instantiate(punk);
+            GameObject obj = Instantiate(punk);
             obj.SetActive(false);
             pooledPunk.Add(obj);
         }
@@ -135,7 +135,7 @@ public class MyObjectPool : MonoBehaviour
         pooledCitizen = new List<GameObject>();
         for (int i = 0; i < pooledCitizenAmount; i++)
         {
-            GameObject obj = (GameObject)Instantiate(citizen);
+            GameObject obj = Instantiate(citizen);
             obj.SetActive(false);
             pooledCitizen.Add(obj);
         }
@@ -143,7 +143,7 @@ public class MyObjectPool : MonoBehaviour
         pooledGiant = new List<GameObject>();
         for (int i = 0; i < pooledGiantAmount; i++)
         {
-            GameObject obj = (GameObject)Instantiate(giant);
+            GameObject obj = Instantiate(giant);
             obj.SetActive(false);
             pooledGiant.Add(obj);
         }
@@ -151,7 +151,7 @@ public class MyObjectPool : MonoBehaviour
         pooledEmo = new List<GameObject>();
         for (int i = 0; i < pooledEmoAmount; i++)
         {
-            GameObject obj = (GameObject)Instantiate(emo);
+            GameObject obj = Instantiate(emo);
             obj.SetActive(false);
             pooledEmo.Add(obj);
         }
@@ -159,7 +159,7 @@ public class MyObjectPool : MonoBehaviour
         pooledBeard = new List<GameObject>();
         for (int i = 0; i < pooledBeardAmount; i++)
         {
-            GameObject obj = (GameObject)Instantiate(beard);
+            GameObject obj = Instantiate(beard);
             obj.SetActive(false);
             pooledBeard.Add(obj);
         }
@@ -167,7 +167,7 @@ public class MyObjectPool : MonoBehaviour
         pooledNerd = new List<GameObject>();
         for (int i = 0; i < pooledNerdAmount; i++)
         {
-            GameObject obj = (GameObject)Instantiate(nerd);
+            GameObject obj = Instantiate(nerd);
             obj.SetActive(false);
             pooledNerd.Add(obj);
         }
@@ -175,7 +175,7 @@ public class MyObjectPool : MonoBehaviour
         pooledCool = new List<GameObject>();
         for (int i = 0; i < pooledCoolAmount; i++)
         {
-            GameObject obj = (GameObject)Instantiate(cool);
+            GameObject obj = Instantiate(cool);
             obj.SetActive(false);
             pooledCool.Add(obj);
         }
@@ -185,7 +185,7 @@ public class MyObjectPool : MonoBehaviour
             pooledSheriff = new List<GameObject>();
             for (int i = 0; i < pooledSheriffAmount; i++)
             {
-                GameObject obj = (GameObject)Instantiate(sheriff);
+                GameObject obj = Instantiate(sheriff);
                 obj.SetActive(false);
                 pooledSheriff.Add(obj);
             }
@@ -194,7 +194,7 @@ public class MyObjectPool : MonoBehaviour
         pooledCoin = new List<GameObject>();
         for (int i = 0; i < pooledCoinAmount; i++)
         {
-            GameObject obj = (GameObject)Instantiate(coin);
+            GameObject obj = Instantiate(coin);
             obj.SetActive(false);
             pooledCoin.Add(obj);
         }
@@ -202,7 +202,7 @@ public class MyObjectPool : MonoBehaviour
         pooledCoinRed = new List<GameObject>();
         for (int i = 0; i < pooledCoinRedAmount; i++)
         {
-            GameObject obj = (GameObject)Instantiate(coinRed);
+            GameObject obj = Instantiate(coinRed);
             obj.SetActive(false);
             pooledCoinRed.Add(obj);
         }
@@ -219,7 +219,7 @@ public class MyObjectPool : MonoBehaviour
         }
         if (canGrow)
         {
-            GameObject obj = (GameObject)Instantiate(enemyBullet);
+            GameObject obj = Instantiate(enemyBullet);
             pooledEnemyBullets.Add(obj);
             return obj;
         }
@@ -238,7 +238,7 @@ public class MyObjectPool : MonoBehaviour
         }
         if (canGrow)
         {
-            GameObject obj = (GameObject)Instantiate(runner);
+            GameObject obj = Instantiate(runner);
             pooledRunner.Add(obj);
             return obj;
         }
@@ -257,7 +257,7 @@ public class MyObjectPool : MonoBehaviour
         }
         if (canGrow)
         {
-            GameObject obj = (GameObject)Instantiate(popo);
+            GameObject obj = Instantiate(popo);
             pooledPopo.Add(obj);
             return obj;
         }
@@ -276,7 +276,7 @@ public class MyObjectPool : MonoBehaviour
         }
         if (canGrow)
         {
-            GameObject obj = (GameObject)Instantiate(builder);
+            GameObject obj = Instantiate(builder);
             pooledBuilder.Add(obj);
             return obj;
         }
@@ -295,7 +295,7 @@ public class MyObjectPool : MonoBehaviour
         }
         if (canGrow)
         {
-            GameObject obj = (GameObject)Instantiate(simple);
+            GameObject obj = Instantiate(simple);
             pooledSimple.Add(obj);
             return obj;
         }
@@ -314,7 +314,7 @@ public class MyObjectPool : MonoBehaviour
         }
         if (canGrow)
         {
-            GameObject obj = (GameObject)Instantiate(punk);
+            GameObject obj = Instantiate(punk);
             pooledPunk.Add(obj);
             return obj;
         }
@@ -333,7 +333,7 @@ public class MyObjectPool : MonoBehaviour
         }
         if (canGrow)
         {
-            GameObject obj = (GameObject)Instantiate(giant);
+            GameObject obj = Instantiate(giant);
             pooledGiant.Add(obj);
             return obj;
         }
@@ -352,7 +352,7 @@ public class MyObjectPool : MonoBehaviour
         }
         if (canGrow)
         {
-            GameObject obj = (GameObject)Instantiate(citizen);
+            GameObject obj = Instantiate(citizen);
             pooledCitizen.Add(obj);
             return obj;
         }
@@ -371,7 +371,7 @@ public class MyObjectPool : MonoBehaviour
         }
         if (canGrow)
         {
-            GameObject obj = (GameObject)Instantiate(nerd);
+            GameObject obj = Instantiate(nerd);
             pooledNerd.Add(obj);
             return obj;
         }
@@ -390,7 +390,7 @@ public class MyObjectPool : MonoBehaviour
         }
         if (canGrow)
         {
-            GameObject obj = (GameObject)Instantiate(cool);
+            GameObject obj = Instantiate(cool);
             pooledCool.Add(obj);
             return obj;
         }
@@ -409,7 +409,7 @@ public class MyObjectPool : MonoBehaviour
         }
         if (canGrow)
         {
-            GameObject obj = (GameObject)Instantiate(emo);
+            GameObject obj = Instantiate(emo);
             pooledEmo.Add(obj);
             return obj;
         }
@@ -428,7 +428,7 @@ public class MyObjectPool : MonoBehaviour
         }
         if (canGrow)
         {
-            GameObject obj = (GameObject)Instantiate(beard);
+            GameObject obj = Instantiate(beard);
             pooledBeard.Add(obj);
             return obj;
         }
@@ -447,7 +447,7 @@ public class MyObjectPool : MonoBehaviour
         }
         if (canGrow)
         {
-            GameObject obj = (GameObject)Instantiate(sheriff);
+            GameObject obj = Instantiate(sheriff);
             pooledSheriff.Add(obj);
             return obj;
         }
@@ -466,7 +466,7 @@ public class MyObjectPool : MonoBehaviour
         }
         if (canGrow)
         {
-            GameObject obj = (GameObject)Instantiate(coin);
+            GameObject obj = Instantiate(coin);
             pooledCoin.Add(obj);
             return obj;
         }
@@ -485,7 +485,7 @@ public class MyObjectPool : MonoBehaviour
         }
         if (canGrow)
         {
-            GameObject obj = (GameObject)Instantiate(coinRed);
+            GameObject obj = Instantiate(coinRed);
             pooledCoinRed.Add(obj);
             return obj;
         }

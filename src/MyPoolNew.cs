@@ -57,7 +57,7 @@ public class MyPoolNew : MonoBehaviour
         {
             for (int i = 0; i < landPoolAmount; i++)
             {
-                GameObject obj = (GameObject)Instantiate(land);
+                GameObject obj = Instantiate(land);
                 obj.SetActive(false);
                 pooled_Lands_Big.Add(obj);
                 obj.transform.parent = FxManager.fxMan.transform;
@@ -70,7 +70,7 @@ public class MyPoolNew : MonoBehaviour
         {
             for (int i = 0; i < landPoolAmount; i++)
             {
-                GameObject obj = (GameObject)Instantiate(land);
+                GameObject obj = Instantiate(land);
                 obj.SetActive(false);
                 pooled_Lands_Mid.Add(obj);
                 obj.transform.parent = FxManager.fxMan.transform;
@@ -83,7 +83,7 @@ public class MyPoolNew : MonoBehaviour
         {
             for (int i = 0; i < landPoolAmount; i++)
             {
-                GameObject obj = (GameObject)Instantiate(land);
+                GameObject obj = Instantiate(land);
                 obj.SetActive(false);
                 pooled_Lands_Small.Add(obj);
                 obj.transform.parent = FxManager.fxMan.transform;
@@ -94,7 +94,7 @@ public class MyPoolNew : MonoBehaviour
 
         for (int i = 0; i < 16; i++)
         {
-            GameObject obj = (GameObject)Instantiate(coin);
+            GameObject obj = Instantiate(coin);
             obj.SetActive(false);
             pooledCoins.Add(obj);
             physicsObjects.Add(obj);
@@ -104,7 +104,7 @@ public class MyPoolNew : MonoBehaviour
 
         for (int i = 0; i < 3; i++)
         {
-            GameObject obj = (GameObject)Instantiate(powerBox);
+            GameObject obj = Instantiate(powerBox);
             obj.SetActive(false);
             pooledPowers.Add(obj);
             physicsObjects.Add(obj);
@@ -145,7 +145,7 @@ public class MyPoolNew : MonoBehaviour
         if (canGrow)
         {
             GameObject obj =
-                (GameObject)Instantiate(Lands_Big[i]);
+                Instantiate(Lands_Big[i]);
             pooled_Lands_Big.Add(obj);
             return obj;
         }
@@ -169,7 +169,7 @@ public class MyPoolNew : MonoBehaviour
         if (canGrow)
         {
             GameObject obj =
-                (GameObject)Instantiate(Lands_Mid[i]);
+                Instantiate(Lands_Mid[i]);
             pooled_Lands_Mid.Add(obj);
             return obj;
         }
@@ -193,7 +193,7 @@ public class MyPoolNew : MonoBehaviour
         if (canGrow)
         {
             GameObject obj =
-                (GameObject)Instantiate(Lands_Small[i]);
+                Instantiate(Lands_Small[i]);
             pooled_Lands_Small.Add(obj);
             return obj;
         }
@@ -241,7 +241,7 @@ public class MyPoolNew : MonoBehaviour
 
         if (canGrow)
         {
-            GameObject obj = (GameObject)Instantiate(coin);
+            GameObject obj = Instantiate(coin);
             pooledCoins.Add(obj);
             physicsObjects.Add(obj);
             return obj;
@@ -262,7 +262,7 @@ public class MyPoolNew : MonoBehaviour
 
         if (canGrow)
         {
-            GameObject obj = (GameObject)Instantiate(powerBox);
+            GameObject obj = Instantiate(powerBox);
             pooledPowers.Add(obj);
             physicsObjects.Add(obj);
             return obj;

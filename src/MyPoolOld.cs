@@ -51,7 +51,7 @@ public class MyPoolOld : MonoBehaviour
         pooled_Land_100 = new List<GameObject>();
         for (int i = 0; i < landPoolAmount; i++)
         {
-            GameObject obj = (GameObject)Instantiate(Land_100);
+            GameObject obj = Instantiate(Land_100);
             obj.SetActive(false);
             pooled_Land_100.Add(obj);
         }
@@ -59,7 +59,7 @@ public class MyPoolOld : MonoBehaviour
         pooled_Land_50 = new List<GameObject>();
         for (int i = 0; i < landPoolAmount; i++)
         {
-            GameObject obj = (GameObject)Instantiate(Land_50);
+            GameObject obj = Instantiate(Land_50);
             obj.SetActive(false);
             pooled_Land_50.Add(obj);
         }
@@ -67,7 +67,7 @@ public class MyPoolOld : MonoBehaviour
         pooled_Land_50_Double = new List<GameObject>();
         for (int i = 0; i < landPoolAmount; i++)
         {
-            GameObject obj = (GameObject)Instantiate(LAND_50_Double);
+            GameObject obj = Instantiate(LAND_50_Double);
             obj.SetActive(false);
             pooled_Land_50_Double.Add(obj);
         }
@@ -75,7 +75,7 @@ public class MyPoolOld : MonoBehaviour
         pooled_Land_50_Train = new List<GameObject>();
         for (int i = 0; i < landPoolAmount; i++)
         {
-            GameObject obj = (GameObject)Instantiate(LAND_50_TRAIN);
+            GameObject obj = Instantiate(LAND_50_TRAIN);
             obj.SetActive(false);
             pooled_Land_50_Train.Add(obj);
         }
@@ -83,7 +83,7 @@ public class MyPoolOld : MonoBehaviour
         pooled_LAND_50_BrokenTrain = new List<GameObject>();
         for (int i = 0; i < landPoolAmount; i++)
         {
-            GameObject obj = (GameObject)Instantiate(LAND_50_BrokenTrain);
+            GameObject obj = Instantiate(LAND_50_BrokenTrain);
             obj.SetActive(false);
             pooled_LAND_50_BrokenTrain.Add(obj);
         }
@@ -91,7 +91,7 @@ public class MyPoolOld : MonoBehaviour
         pooled_LAND_50_Broken = new List<GameObject>();
         for (int i = 0; i < landPoolAmount; i++)
         {
-            GameObject obj = (GameObject)Instantiate(LAND_50_Broken);
+            GameObject obj = Instantiate(LAND_50_Broken);
             obj.SetActive(false);
             pooled_LAND_50_Broken.Add(obj);
         }
@@ -103,7 +103,7 @@ public class MyPoolOld : MonoBehaviour
         pooledChicken = new List<GameObject>();      
         for (int i = 0; i < animalPoolAmount; i++)
         {
-            GameObject obj = (GameObject)Instantiate(chicken);
+            GameObject obj = Instantiate(chicken);
             obj.SetActive(false);
             pooledChicken.Add(obj);
         }
@@ -116,7 +116,7 @@ public class MyPoolOld : MonoBehaviour
         pooledBrokenCar = new List<GameObject>();
         for (int i = 0; i < obsPoolAmount; i++)
         {
-            GameObject obj = (GameObject)Instantiate(brokenCar);
+            GameObject obj = Instantiate(brokenCar);
             obj.SetActive(false);
             pooledBrokenCar.Add(obj);
         }
@@ -156,7 +156,7 @@ public class MyPoolOld : MonoBehaviour
 
         if (canGrow)
         {
-            GameObject obj = (GameObject)Instantiate(Land_100);
+            GameObject obj = Instantiate(Land_100);
             pooled_Land_100.Add(obj);
             return obj;
         }
@@ -176,7 +176,7 @@ public class MyPoolOld : MonoBehaviour
 
         if (canGrow)
         {
-            GameObject obj = (GameObject)Instantiate(Land_50);
+            GameObject obj = Instantiate(Land_50);
             pooled_Land_50.Add(obj);
             return obj;
         }
@@ -197,7 +197,7 @@ public class MyPoolOld : MonoBehaviour
 
         if (canGrow)
         {
-            GameObject obj = (GameObject)Instantiate(LAND_50_Double);
+            GameObject obj = Instantiate(LAND_50_Double);
             pooled_Land_50_Double.Add(obj);
             return obj;
         }
@@ -218,7 +218,7 @@ public class MyPoolOld : MonoBehaviour
 
         if (canGrow)
         {
-            GameObject obj = (GameObject)Instantiate(LAND_50_TRAIN);
+            GameObject obj = Instantiate(LAND_50_TRAIN);
             pooled_Land_50_Train.Add(obj);
             return obj;
         }
@@ -239,7 +239,7 @@ public class MyPoolOld : MonoBehaviour
 
         if (canGrow)
         {
-            GameObject obj = (GameObject)Instantiate(LAND_50_BrokenTrain);
+            GameObject obj = Instantiate(LAND_50_BrokenTrain);
             pooled_LAND_50_BrokenTrain.Add(obj);
             return obj;
         }
@@ -261,7 +261,7 @@ public class MyPoolOld : MonoBehaviour
 
         if (canGrow)
         {
-            GameObject obj = (GameObject)Instantiate(LAND_50_Broken);
+            GameObject obj = Instantiate(LAND_50_Broken);
             pooled_LAND_50_Broken.Add(obj);
             return obj;
         }
@@ -298,7 +298,7 @@ public class MyPoolOld : MonoBehaviour
 
         if (canGrow)
         {
-            GameObject obj = (GameObject)Instantiate(chicken);
+            GameObject obj = Instantiate(chicken);
             pooledChicken.Add(obj);
             return obj;
         }
@@ -319,7 +319,7 @@ public class MyPoolOld : MonoBehaviour
 
         if (canGrow)
         {
-            GameObject obj = (GameObject)Instantiate(brokenCar);
+            GameObject obj = Instantiate(brokenCar);
             pooledBrokenCar.Add(obj);
             return obj;
         }
@@ -330,12 +330,12 @@ public class MyPoolOld : MonoBehaviour
     
     public GameObject GiveRandomAnimal()
     {
-         return (GameObject)Instantiate(chicken);      
+         return Instantiate(chicken);      
     }
 
     public GameObject GiveRandomObstacle()
     {
-        return (GameObject)Instantiate(brokenCar);
+        return Instantiate(brokenCar);
     }
 
 }

@@ -22,7 +22,6 @@ namespace UnityEngine {
 		public override int GetHashCode () => base.GetHashCode ();
 
 		public static T Instantiate<T> (T original) where T : Object => (T) Host.Clone (original);
-		public static Object Instantiate (Object original) => Host.Clone (original);
 		public static void Destroy (Object obj, float t = 0) => Host.destroys.Add ((obj, Time.time + t));
 		public static void DontDestroyOnLoad (Object obj) => Host.Root (obj).kept = true;
 	}

@@ -116,7 +116,7 @@ public class AnimalControl : MonoBehaviour {
     }
     void CheckDist()
     {
-        if(player.transform.position.z - transform.position.z > 10)
+        if(player.position.z - transform.position.z > 10)
         {
             Sleep();
         }

@@ -42,9 +42,7 @@ public class CameraHandler : MonoBehaviour {
 				deltaX = touch [0].deltaPosition.x;
 				cForce.torque = new Vector3 (0, deltaX, 0);
 			} else if (touch [0].phase == TouchPhase.Stationary) {
-				Vector3 tempVelocity = rig.angularVelocity;
-				tempVelocity /= 10;
-				rig.angularVelocity = tempVelocity;
+				rig.angularVelocity /= 10;
 				cForce.torque = Vector3.zero;
 			} else if (touch [0].phase == TouchPhase.Ended) {
 				cForce.torque = new Vector3 (0, deltaX / 3, 0);

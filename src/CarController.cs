@@ -112,7 +112,7 @@ public class CarController : MonoBehaviour {
 		skids[0].startColor=skids[1].startColor=FxManager.fxMan.primarySkidColor;
 
 		wallFire=FxManager.fxMan.wallFire;
-		wallFire.transform.parent=mesh.transform.parent.transform;
+		wallFire.transform.parent=mesh.parent;
 
 		cam = Camera.main.transform.parent.GetComponent<FollowCam>();
 
@@ -214,10 +214,8 @@ public class CarController : MonoBehaviour {
 	float dist;
 
 	void CalculateDistance(){
-		float pos=transform.position.z;
-		float rel=pos-7.5f;
 		// Each 5 units of z past 7.5 counts as one distance unit, so z = 507.5 shows 100.
-		dist=rel/5;
+		dist=(transform.position.z-7.5f)/5;
 		UIManager.uiMan.UpdateDist(dist.ToString("F0"));
 		// heroDist steps by 100, so a hero spawns once per hundred units: past 100, then past 200,
 		// and so on.
@@ -457,12 +455,12 @@ public class CarController : MonoBehaviour {
 		Quaternion c = Quaternion.Euler(rX, rY, rZ);
 		if(IsJumping)
 			c = Quaternion.Euler(rX, rY, 0);
-		body.transform.rotation = Quaternion.Lerp(body.transform.rotation, c, Time.deltaTime*5);
+		body.rotation = Quaternion.Lerp(body.rotation, c, Time.deltaTime*5);
 
 		if(CollidingWithWall)
-			body.transform.localRotation=Quaternion.Euler(0,0,0);
+			body.localRotation=Quaternion.identity;
 		
-		float fl = body.transform.eulerAngles.y;
+		float fl = body.eulerAngles.y;
 		// Skids show only while running with the body yawed more than 30 degrees either way.
 		float a = Mathf.DeltaAngle (0, fl);
 		if (a < 0)
@@ -515,7 +513,7 @@ public class CarController : MonoBehaviour {
 	float wAng;
 	void WheelRot(){
 		if (!IsBike && wheels!=null) {
-			wheels.transform.localRotation=Quaternion.Lerp(wheels.transform.localRotation,(Quaternion.Euler(-rX,0,0)),Time.deltaTime*3);
+			wheels.localRotation=Quaternion.Lerp(wheels.localRotation,Quaternion.Euler(-rX,0,0),Time.deltaTime*3);
 		}
 
 		wheelAngle += (Time.deltaTime * fwd * 30);
@@ -618,7 +616,7 @@ public class CarController : MonoBehaviour {
 			wheelRigs[i].transform.parent=null;
 			wheelRigs [i].constraints = RigidbodyConstraints.None;
 			wheelRigs [i].isKinematic=false;
-			wheelRigs[i].AddExplosionForce(10,transform.position-(new Vector3(0,0,1)),3,0.5f,ForceMode.Impulse);
+			wheelRigs[i].AddExplosionForce(10,transform.position-Vector3.forward,3,0.5f,ForceMode.Impulse);
 			wheelRigs[i].GetComponent<BoxCollider>().enabled=true;
 		}
 
@@ -626,9 +624,9 @@ public class CarController : MonoBehaviour {
 
 	void SetToFire(){
 		GameObject pb = FxManager.fxMan.GetFirePS ();
-		pb.transform.parent=body.transform;
+		pb.transform.parent=body;
 		pb.transform.localPosition=Vector3.zero;
-		pb.transform.rotation=Quaternion.Euler(new Vector3(-90,0,0));
+		pb.transform.rotation=Quaternion.Euler(-90,0,0);
 		pb.GetComponent<ParticleSystem> ().Play ();
 	}
 

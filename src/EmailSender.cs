@@ -9,10 +9,9 @@ public class EmailSender : MonoBehaviour {
 	public string body;
 
 	public void SendEmail(){
-		string email = emailAdress;
 		string subject = MyEscapeURL (this.subject);
 		string body = MyEscapeURL (this.body);
-		Application.OpenURL ("mailto:" + email + "?subject=" + subject + "&body=" + body);
+		Application.OpenURL ("mailto:" + emailAdress + "?subject=" + subject + "&body=" + body);
 	}
 
 	string MyEscapeURL (string url){

@@ -139,7 +139,7 @@ public class Floopy : MonoBehaviour {
 
 			if (!pipe.gameObject.activeInHierarchy) {
 				float rand = Random.Range (-0.15f, 0.15f);
-				pipe.transform.localPosition = new Vector3 (-0.3f, rand, 0);
+				pipe.localPosition = new Vector3 (-0.3f, rand, 0);
 				pipe.gameObject.SetActive (true);
 				return;
 			}
@@ -192,7 +192,7 @@ public class Floopy : MonoBehaviour {
 
 		ground.localPosition = new Vector3 (-1.135f, 0, 0);
 		bird.transform.localPosition = new Vector3 (0.155f, 0.184f, 0);
-		bird.transform.localRotation = Quaternion.Euler (Vector3.zero);
+		bird.transform.localRotation = Quaternion.identity;
 		birdRig.isKinematic = true;
 		birdRig.velocity = Vector3.zero;
 		birdRig.drag = 10;

@@ -67,7 +67,7 @@ public class FollowCam : MonoBehaviour {
 		target = GameObject.FindGameObjectWithTag("Player").transform;
 		car = target.GetComponent<CarController>();
 		offset = target.position - transform.position;
-		target = target.GetChild(0).transform;
+		target = target.GetChild(0);
 
 		cam = Camera.main;
 		anim = GetComponent<Animator>();
@@ -123,9 +123,7 @@ public class FollowCam : MonoBehaviour {
 
 	void HideHelicopter(){
 		RaycastHit hitInfo;
-		Vector3 r1 = heliCam.transform.position;
-		Vector3 r2 = target.position - heliCam.transform.position;
-		Ray r = new Ray(r1,r2);
+		Ray r = new Ray(heliCam.position,target.position - heliCam.position);
 
 		if(Physics.Raycast(r,out hitInfo,200)){
 			if(hitInfo.collider.name == "HeliBody"){

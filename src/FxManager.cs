@@ -44,8 +44,7 @@ public class FxManager : MonoBehaviour {
 	public float trafficSpeed = 30;
 
 	public GameObject GetFirePS(){
-		GameObject g = Instantiate(FirePs.gameObject);
-		return g;
+		return Instantiate(FirePs.gameObject);
 	}
 	
 	// player must hit at least one coin per 0.5 sec to keep it high
@@ -117,7 +116,7 @@ public class FxManager : MonoBehaviour {
 
 	public void ResetRainbow(){
 		ActivateRainbow = false;
-		mainTex.SetTextureOffset("_MainTex",new Vector2(0,0));
+		mainTex.SetTextureOffset("_MainTex",Vector2.zero);
 	}
 
 	public void CoinParticle(Vector3 pos){

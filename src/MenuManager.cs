@@ -69,7 +69,6 @@ public class MenuManager : MonoBehaviour {
         if(!freeRoatation && CanInteract) {
             if (Input.GetMouseButtonDown(0)) {
                 RaycastHit hit;
-                Vector3 pos = Input.mousePosition;
                 Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
                 Physics.Raycast(ray, out hit);
                 if (hit.collider != null) {

@@ -185,7 +185,7 @@ public class Settings : MonoBehaviour {
     void RotateSuns() {
         foreach (Transform s in suns) {
             s.Rotate(new Vector3(0, 1, 0.5f) * Time.deltaTime * 4);
-            s.localPosition = Vector3.zero + new Vector3(0, Mathf.Sin(f) * 0.05f, 0);
+            s.localPosition = new Vector3(0, Mathf.Sin(f) * 0.05f, 0);
         }
 
         f += 0.5f * Time.deltaTime;

@@ -15,7 +15,7 @@ public class TPFollowCam : MonoBehaviour
         target = GameObject.FindGameObjectWithTag("Player").transform;
         car = target.GetComponent<CarController>();
         offset = target.position - transform.position;
-        target = target.GetChild(0).transform;
+        target = target.GetChild(0);
         cam = Camera.main;
         iniZoom = cam.orthographicSize;
     }

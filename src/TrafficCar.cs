@@ -50,7 +50,7 @@ public class TrafficCar : MonoBehaviour {
 
     void CheckDist()
     {
-        if (player.transform.position.z - transform.position.z > 10)
+        if (player.position.z - transform.position.z > 10)
         {
             Sleep();
         }
@@ -115,7 +115,7 @@ public class TrafficCar : MonoBehaviour {
             fire = FxManager.fxMan.GetFirePS();
             fire.transform.parent = transform;
             fire.transform.localPosition = Vector3.zero;
-            fire.transform.rotation = Quaternion.Euler(new Vector3(-90, 0, 0));
+            fire.transform.rotation = Quaternion.Euler(-90, 0, 0);
 
         }
         fire.GetComponent<ParticleSystem>().Play();

@@ -240,8 +240,7 @@ public class UIManager : MonoBehaviour {
 
 		coin2xButton.SetActive (false);
 
-		int c = roundCoins * 2;
-		tCoins.text = c.ToString ();
+		tCoins.text = (roundCoins * 2).ToString ();
 
 		Bank.myBank.myMoney += roundCoins;
 

@@ -24,15 +24,15 @@ public class AdvertManager : MonoBehaviour, IRewardedVideoAdListener {
     }
 
     void Start() {
-        string b = null;
+        string appKey = null;
 #if UNITY_ANDROID
-        b = "YOUR_APPODEAL_ANDROID_APP_KEY";
+        appKey = "YOUR_APPODEAL_ANDROID_APP_KEY";
 #elif UNITY_IPHONE
-    b = "YOUR_APPODEAL_IOS_APP_KEY";
+    appKey = "YOUR_APPODEAL_IOS_APP_KEY";
 #else
-    b = "";
+    appKey = "";
 #endif
-    Appodeal.initialize(b, Appodeal.INTERSTITIAL | Appodeal.BANNER | Appodeal.REWARDED_VIDEO);
+    Appodeal.initialize(appKey, Appodeal.INTERSTITIAL | Appodeal.BANNER | Appodeal.REWARDED_VIDEO);
         Appodeal.setRewardedVideoCallbacks(this);
         Appodeal.setTesting(testing);
 

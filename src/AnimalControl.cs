@@ -52,14 +52,14 @@ public class AnimalControl : MonoBehaviour {
         transform.localPosition = localPos - new Vector3(Random.Range(-3,3),0,0);
         if(voice == null)
         {
-            AudioSource au =gameObject.AddComponent<AudioSource>();
-            au.clip = FxManager.fxMan.peopleVoices[Random.Range(0, 2)];
-            au.loop = true;
-            au.spatialBlend = 1f;
-            au.minDistance = 0.1f;
-            au.maxDistance = 3;
+            AudioSource aud =gameObject.AddComponent<AudioSource>();
+            aud.clip = FxManager.fxMan.peopleVoices[Random.Range(0, 2)];
+            aud.loop = true;
+            aud.spatialBlend = 1f;
+            aud.minDistance = 0.1f;
+            aud.maxDistance = 3;
             if(Random.Range(0,100) < 20)
-                au.Play();
+                aud.Play();
         }
         CancelInvoke();
         Invoke("Walk", stepDelay);
@@ -80,11 +80,11 @@ public class AnimalControl : MonoBehaviour {
     }
     bool IsAnythingAhead()
     {
-        Vector3 Pos = transform.position + Vector3.up * 0.4f;
-        Vector3 orgPos = Pos + transform.forward * 1.5f;
+        Vector3 start = transform.position + Vector3.up * 0.4f;
+        Vector3 end = start + transform.forward * 1.5f;
         RaycastHit hit;
-        Physics.Linecast(Pos, orgPos, out hit, LayerMask.NameToLayer("TransparentFX"));
-        Debug.DrawLine(Pos, orgPos);
+        Physics.Linecast(start, end, out hit, LayerMask.NameToLayer("TransparentFX"));
+        Debug.DrawLine(start, end);
         if (hit.collider != null)
         {
             if (hit.collider.tag == "NPC" || hit.collider.tag == "Coin")

@@ -168,12 +168,12 @@ public class CarController : MonoBehaviour {
 	void OnCollisionEnter(Collision c) {
 		if (c.gameObject.tag.Equals("Wall")) {
 
-			Vector3 fl=transform.position;
+			Vector3 firePos=transform.position;
 			// Fire is placed at x = 3.1 on whichever side the wall is on.
 			if(c.transform.position.x>transform.position.x)
-				fl.x=3.1f;
-			else fl.x=-3.1f;
-			wallFire.transform.position=fl;
+				firePos.x=3.1f;
+			else firePos.x=-3.1f;
+			wallFire.transform.position=firePos;
 			wallFire.enableEmission=true;
 			CollidingWithWall=true;
 		}
@@ -255,10 +255,10 @@ public class CarController : MonoBehaviour {
 			// lateTurn trails turn, which softens the sideways motion when steering starts or
 			// stops.
 			lateTurn=Mathf.Lerp(lateTurn,turn,Time.deltaTime*5);
-			Vector3 ve = new Vector3 (lateTurn, 0f, fwd);
+			Vector3 move = new Vector3 (lateTurn, 0f, fwd);
 			// Translate works in local space and is scaled by 0.2, so fwd 10 moves the car 2 units
 			// per second.
-			transform.Translate (ve * Time.deltaTime*0.2f);
+			transform.Translate (move * Time.deltaTime*0.2f);
 		}
 	}
 
@@ -375,8 +375,8 @@ public class CarController : MonoBehaviour {
 		if (bomb == null) {
 			if (IsAlive) {
 				// With the defaults, pitch runs from 0.5 at rest to 2.5 at full speed.
-				float fi = (min_engine_pitch + max_engine_pitch * fwd / speed);
-				aud.pitch = Mathf.Lerp (aud.pitch, fi, Time.deltaTime * 2);
+				float targetPitch = (min_engine_pitch + max_engine_pitch * fwd / speed);
+				aud.pitch = Mathf.Lerp (aud.pitch, targetPitch, Time.deltaTime * 2);
 			} else {
 				aud.pitch = Mathf.Lerp (aud.pitch, 0, Time.deltaTime * 2);
 			}
@@ -452,22 +452,21 @@ public class CarController : MonoBehaviour {
 				rX=0;
 		}
 
-		Quaternion c = Quaternion.Euler(rX, rY, rZ);
+		Quaternion targetRot = Quaternion.Euler(rX, rY, rZ);
 		if(IsJumping)
-			c = Quaternion.Euler(rX, rY, 0);
-		body.rotation = Quaternion.Lerp(body.rotation, c, Time.deltaTime*5);
+			targetRot = Quaternion.Euler(rX, rY, 0);
+		body.rotation = Quaternion.Lerp(body.rotation, targetRot, Time.deltaTime*5);
 
 		if(CollidingWithWall)
 			body.localRotation=Quaternion.identity;
 		
-		float fl = body.eulerAngles.y;
 		// Skids show only while running with the body yawed more than 30 degrees either way.
-		float a = Mathf.DeltaAngle (0, fl);
-		if (a < 0)
-			a *= -1;
+		float yawAngle = Mathf.DeltaAngle (0, body.eulerAngles.y);
+		if (yawAngle < 0)
+			yawAngle *= -1;
 
 		if (run) {
-			if (a > 30) {
+			if (yawAngle > 30) {
 				EnableSkids();
 			} else {
 				DisableSkids();
@@ -623,11 +622,11 @@ public class CarController : MonoBehaviour {
 	}
 
 	void SetToFire(){
-		GameObject pb = FxManager.fxMan.GetFirePS ();
-		pb.transform.parent=body;
-		pb.transform.localPosition=Vector3.zero;
-		pb.transform.rotation=Quaternion.Euler(-90,0,0);
-		pb.GetComponent<ParticleSystem> ().Play ();
+		GameObject fire = FxManager.fxMan.GetFirePS ();
+		fire.transform.parent=body;
+		fire.transform.localPosition=Vector3.zero;
+		fire.transform.rotation=Quaternion.Euler(-90,0,0);
+		fire.GetComponent<ParticleSystem> ().Play ();
 	}
 
 

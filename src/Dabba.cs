@@ -12,9 +12,9 @@ public class Dabba : MonoBehaviour {
 
 			// A missile hit frees the prop from its parent and pushes it away from a point just
 			// behind it.
-			Rigidbody rigs = GetComponent<Rigidbody>();
-			rigs.isKinematic=false;
-			rigs.AddExplosionForce(Random.Range(15,25),transform.position-Vector3.forward,2,1,ForceMode.Impulse);
+			Rigidbody rig = GetComponent<Rigidbody>();
+			rig.isKinematic=false;
+			rig.AddExplosionForce(Random.Range(15,25),transform.position-Vector3.forward,2,1,ForceMode.Impulse);
 			transform.parent=null;
 			FxManager.fxMan.PlayExplosionSound();
 			FxManager.fxMan.ExplosionParticle(transform.position);

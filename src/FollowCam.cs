@@ -179,10 +179,10 @@ public class FollowCam : MonoBehaviour {
 
 	void CamTilt(){
 		if(camId == 1){
-			Vector3 desyRot = cams[1].transform.localEulerAngles;
-			desyRot.z = 10 * camRotation;
+			Vector3 desiredRot = cams[1].transform.localEulerAngles;
+			desiredRot.z = 10 * camRotation;
 
-			cams[1].transform.rotation = Quaternion.Lerp (cams[1].transform.rotation,Quaternion.Euler(desyRot),Time.deltaTime * 3);
+			cams[1].transform.rotation = Quaternion.Lerp (cams[1].transform.rotation,Quaternion.Euler(desiredRot),Time.deltaTime * 3);
 		}
 	}
 

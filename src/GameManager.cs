@@ -33,7 +33,7 @@ public class GameManager : MonoBehaviour {
 
 	public int coinPower = 1;
 
-	float theTimeScale = 1;
+	float targetTimeScale = 1;
 
 	public bool coinMagnet;
 
@@ -127,11 +127,11 @@ public class GameManager : MonoBehaviour {
 	}
 
 	void TimeHandler(){
-		Time.timeScale = Mathf.MoveTowards(Time.timeScale,theTimeScale,Time.deltaTime * timeScaleEasing);
+		Time.timeScale = Mathf.MoveTowards(Time.timeScale,targetTimeScale,Time.deltaTime * timeScaleEasing);
 	}
 
 	public void SlowMo(float timeScale, float duration){
-		theTimeScale = timeScale;
+		targetTimeScale = timeScale;
 		Time.fixedDeltaTime = 0.02f * timeScale;
 
 		duration *= timeScale;
@@ -139,7 +139,7 @@ public class GameManager : MonoBehaviour {
 	}
 
 	void NormalTime(){
-		theTimeScale = 1;
+		targetTimeScale = 1;
 		Time.fixedDeltaTime = 0.02f;
 	}
 

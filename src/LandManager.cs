@@ -54,12 +54,12 @@ public class LandManager : MonoBehaviour {
 	}
 
 	void SpawnCoins(Vector3 posOfLand){
-		float zer = Random.Range(-15,-5);
-		float xer = Random.Range(-2,2);
-		Vector3 initialPos = posOfLand - new Vector3(xer,-0.8f,zer);
+		float zOffset = Random.Range(-15,-5);
+		float xOffset = Random.Range(-2,2);
+		Vector3 initialPos = posOfLand - new Vector3(xOffset,-0.8f,zOffset);
 
-		int rand = Random.Range(2,8);
-		for(int i=0;i<rand;i++){
+		int coinCount = Random.Range(2,8);
+		for(int i=0;i<coinCount;i++){
 			GameObject go = MyPoolNew.poolNew.GetCoin();
 			go.transform.position = initialPos + new Vector3(Random.Range(-0.7f,0.7f),0,i);
 			go.SetActive(true);
@@ -67,8 +67,8 @@ public class LandManager : MonoBehaviour {
 	}
 
 	void SpawnPower(Vector3 pos){
-		int randAmount = Random.Range(0,100);
-		if(randAmount < 20){
+		int chance = Random.Range(0,100);
+		if(chance < 20){
 			GameObject go = MyPoolNew.poolNew.GetPower();
 			go.transform.position = pos + new Vector3(0,0.1f,0);
 			go.SetActive(true);

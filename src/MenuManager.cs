@@ -11,7 +11,7 @@ public class MenuManager : MonoBehaviour {
 
     bool ToDoActive;
 
-    bool freeRoatation;
+    bool freeRotation;
 
     public bool AtFlappy;
     public bool AtShop;
@@ -66,14 +66,14 @@ public class MenuManager : MonoBehaviour {
     void Update() {
 
 
-        if(!freeRoatation && CanInteract) {
+        if(!freeRotation && CanInteract) {
             if (Input.GetMouseButtonDown(0)) {
                 RaycastHit hit;
                 Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
                 Physics.Raycast(ray, out hit);
                 if (hit.collider != null) {
                     if (hit.collider.tag == "CarBody") {
-                        ActivatFreeRotation();
+                        ActivateFreeRotation();
                     }
                     else if(hit.collider.tag == "Item_1") {
                         Purchaser.purchaseMan.Buy_Product_1_Dollar();
@@ -120,9 +120,9 @@ public class MenuManager : MonoBehaviour {
         TappyWings.Rotate(transform.up * Time.deltaTime * 600);
     }
 
-    void ActivatFreeRotation() {
+    void ActivateFreeRotation() {
         if (IsZoomedOut) {
-            freeRoatation = true;
+            freeRotation = true;
             camHandler.enabled = true;
             rig.isKinematic = false;
             cForce.enabled = true;
@@ -137,8 +137,8 @@ public class MenuManager : MonoBehaviour {
         }
     }
 
-    void DeactivatFreeRotation() {
-        freeRoatation = false;
+    void DeactivateFreeRotation() {
+        freeRotation = false;
         camHandler.enabled = false;
         rig.isKinematic = true;
         cForce.enabled = false;
@@ -241,8 +241,8 @@ public class MenuManager : MonoBehaviour {
                 ToDoActive = false;
                 AdvertManager.adMan.HideBanner();
             }
-            else if (freeRoatation) {
-                DeactivatFreeRotation();
+            else if (freeRotation) {
+                DeactivateFreeRotation();
             }
 
             if (AtFlappy) {
@@ -263,12 +263,12 @@ public class MenuManager : MonoBehaviour {
     }
 
     void CheckGift() {
-        int m = PlayerPrefs.GetInt("TotalDriveTime", 0);
-        Debug.Log(m);
-        if(m >= giftTime) {
+        int driveTime = PlayerPrefs.GetInt("TotalDriveTime", 0);
+        Debug.Log(driveTime);
+        if(driveTime >= giftTime) {
             MakeGiftAvailable();
         } else {
-            ShowGiftTime(m);
+            ShowGiftTime(driveTime);
         }
     }
 
@@ -281,9 +281,9 @@ public class MenuManager : MonoBehaviour {
     }
 
     void ShowGiftTime(int t) {
-        int t2 = giftTime - t;
-        int minute = t2 / 60;
-        int seconds = t2 % 60;
+        int timeLeft = giftTime - t;
+        int minute = timeLeft / 60;
+        int seconds = timeLeft % 60;
         Debug.Log(minute);
         menuUi.giftHeaderT.text = "Drive More";
         menuUi.giftText.text = minute.ToString("00") + ":" + seconds.ToString("00") + " MIN";

@@ -67,9 +67,9 @@ public class MenuUIManager : MonoBehaviour {
         PlayerPrefs.SetInt("ticketTaken" + id, 1);
         PlayTicketPs();
 
-        bool[] bTs = TaskManager.tasker.CheckTaskProgress();
+        bool[] done = TaskManager.tasker.CheckTaskProgress();
 
-        if(bTs[0] && bTs[1] && bTs[2]) {
+        if(done[0] && done[1] && done[2]) {
             Debug.Log("ALL");
             PlayerPrefs.SetInt("TaskDay", 99);
             UpdateTaskText();
@@ -98,10 +98,10 @@ public class MenuUIManager : MonoBehaviour {
     }
 
     void SetPrices() {
-        string[] pS = Purchaser.purchaseMan.GetPricesText();
+        string[] priceTexts = Purchaser.purchaseMan.GetPricesText();
 
-        for (int i = 0; i < pS.Length; i++) {
-            prices[i].text = pS[i];
+        for (int i = 0; i < priceTexts.Length; i++) {
+            prices[i].text = priceTexts[i];
         }
     }
 	
@@ -123,22 +123,22 @@ public class MenuUIManager : MonoBehaviour {
         string[] texts = TaskManager.tasker.InitTasks();
         bool[] taskChecks = TaskManager.tasker.CheckTaskProgress();
 
-        int d = PlayerPrefs.GetInt("DailyTaskType" + 0);
+        int firstType = PlayerPrefs.GetInt("DailyTaskType" + 0);
 
         for (int i = 0; i < texts.Length; i++) {
 
-            int b = d + i;
+            int type = firstType + i;
 
-            if (b == TaskManager.tasker.TotalTaskTypes) {
-                b = 0;
+            if (type == TaskManager.tasker.TotalTaskTypes) {
+                type = 0;
             }
 
-            if(i == 2 && d == 2) {
-                b = 1;
+            if(i == 2 && firstType == 2) {
+                type = 1;
             }
 
             tasks[i].text = texts[i];
-            taskProgs[i].text = TaskManager.tasker.GiveTaskProgressText(i, b);
+            taskProgs[i].text = TaskManager.tasker.GiveTaskProgressText(i, type);
 
             if (taskChecks[i]) {
                 if (PlayerPrefs.GetInt("ticketTaken" + i, 0) == 0) {
@@ -268,10 +268,10 @@ public class MenuUIManager : MonoBehaviour {
     }
 
     public void ShowRatingsButton() {
-        int m = PlayerPrefs.GetInt("MinCars", 1);
-        if(menuMan.carMan.totalBoughtCars > m) {
-            int b = PlayerPrefs.GetInt("HasRated", 0);
-            if (b == 1) {
+        int minCars = PlayerPrefs.GetInt("MinCars", 1);
+        if(menuMan.carMan.totalBoughtCars > minCars) {
+            int hasRated = PlayerPrefs.GetInt("HasRated", 0);
+            if (hasRated == 1) {
                 return;
             } else {
                 ratingsButton.SetActive(true);

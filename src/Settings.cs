@@ -32,17 +32,17 @@ public class Settings : MonoBehaviour {
     }
 	
     void RestoreSettings() {
-        int ia = PlayerPrefs.GetInt("Music", 1);
+        int musicOn = PlayerPrefs.GetInt("Music", 1);
 
-        if (ia == 1) {
+        if (musicOn == 1) {
             Music = true;
         } else {
             Music = false;
         }
 
-        int ib = PlayerPrefs.GetInt("Shadow", 1);
+        int shadowOn = PlayerPrefs.GetInt("Shadow", 1);
 
-        if (ib == 1) {
+        if (shadowOn == 1) {
             Shadow = true;
         }
         else {

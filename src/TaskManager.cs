@@ -49,7 +49,7 @@ public class TaskManager : MonoBehaviour {
 		return done;
 	}
 
-	public string GiveTaskProgressText (int i, int b) {
-		return PlayerPrefs.GetInt ("TaskProgress" + i, 0) + "/" + targets [b];
+	public string GiveTaskProgressText (int i, int type) {
+		return PlayerPrefs.GetInt ("TaskProgress" + i, 0) + "/" + targets [type];
 	}
 }

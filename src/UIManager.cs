@@ -42,9 +42,9 @@ public class UIManager : MonoBehaviour {
 
 		player = GameObject.FindGameObjectWithTag ("Player").GetComponent<CarController> ();
 
-		int b = PlayerPrefs.GetInt ("longestDist");
-		b++;
-		bestScore.text = "New BEST: " + b +" KM";
+		int nextBest = PlayerPrefs.GetInt ("longestDist");
+		nextBest++;
+		bestScore.text = "New BEST: " + nextBest +" KM";
 
 		sharer = GetComponent<ShareImage> ();
 

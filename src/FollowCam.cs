@@ -203,10 +203,10 @@ public class FollowCam : MonoBehaviour {
 
 	void ActivateDeathCam(){
 		deathCam.gameObject.SetActive(true);
-		Invoke("DeCam",1);
+		Invoke("DeactivateDeathCam",1);
 	}
 
-	void DeCam(){
+	void DeactivateDeathCam(){
 		deathCam.gameObject.SetActive(false);
 	}
 } // class

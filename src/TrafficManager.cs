@@ -64,7 +64,7 @@ public class TrafficManager : MonoBehaviour
                 Rigidbody rig = phyzixObjects[i].GetComponent<Rigidbody>();
                 if (rig != null)
                 {
-                    phyzixObjects[i].GetComponent<Rigidbody>().velocity = Vector3.zero;
+                    rig.velocity = Vector3.zero;
                 }
 
                 phyzixObjects[i].SetActive(true);

@@ -25,7 +25,6 @@ namespace AppodealAds.Unity.Api
 		public const int BANNER = 2;
 		public const int BANNER_BOTTOM = 4;
 		public const int REWARDED_VIDEO = 8;
-		public const int NON_SKIPPABLE_VIDEO = 16;
 
 		static IRewardedVideoAdListener videoListener;
 		static int initialized;
@@ -37,7 +36,6 @@ namespace AppodealAds.Unity.Api
 			if ((adTypes & BANNER) != 0) names.Add ("banner");
 			if ((adTypes & BANNER_BOTTOM) != 0) names.Add ("bottom banner");
 			if ((adTypes & REWARDED_VIDEO) != 0) names.Add ("rewarded video");
-			if ((adTypes & NON_SKIPPABLE_VIDEO) != 0) names.Add ("non-skippable video");
 			return string.Join (", ", names);
 		}
 
